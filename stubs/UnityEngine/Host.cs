@@ -68,16 +68,6 @@ namespace UnityEngine
             Random.generator = new System.Random(1);
         }
 
-        /// <summary>Runs frames until the clock has gone on by the given seconds, or the game quits.</summary>
-        public static void Run(float seconds)
-        {
-            float end = time + seconds - 0.001f;
-            while (time < end && !quit)
-            {
-                Step();
-            }
-        }
-
         /// <summary>One frame: Start, FixedUpdate and physics, Update, coroutines, LateUpdate, Destroys, end of frame.</summary>
         public static void Step()
         {
