@@ -74,7 +74,7 @@ public class FollowPlayer : MonoBehaviour
             {
                 transform.position = new Vector3(rightBarrier, transform.position.y, transform.position.z);
             }
-            else if (targetPos.x < 1.1f)
+            else if (transform.position.x < 1.1f)
             {
                 transform.position = new Vector3(1.1f, transform.position.y, transform.position.z);
             }

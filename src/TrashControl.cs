@@ -35,18 +35,20 @@ public class TrashControl : MonoBehaviour
     IEnumerator Controlling()
     {
         yield return new WaitForSeconds(0.5f);
-        // Any nonzero horizontal axis counts as a press. The wait before it keeps a single held
-        // key from counting twice.
+        // Any nonzero horizontal axis counts as a press. A held key counts once: each later press
+        // waits for the axis to come back to zero first.
         while (Input.GetAxis("Horizontal") == 0) { yield return new WaitForEndOfFrame(); }
         anim.SetTrigger("press1");
         SoundManager.instance.playMuelleimerRaschel();
         particlSystem.Emit(3);
         yield return new WaitForSeconds(0.8f);
+        while (Input.GetAxis("Horizontal") != 0) { yield return new WaitForEndOfFrame(); }
         while (Input.GetAxis("Horizontal") == 0) { yield return new WaitForEndOfFrame(); }
         anim.SetTrigger("press2");
         SoundManager.instance.playMuelleimerRaschel();
         particlSystem.Emit(3);
         yield return new WaitForSeconds(0.8f);
+        while (Input.GetAxis("Horizontal") != 0) { yield return new WaitForEndOfFrame(); }
         while (Input.GetAxis("Horizontal") == 0) { yield return new WaitForEndOfFrame(); }
 
         // Contents are reparented to the bin before press3, so they move with the falling bin.
