@@ -37,10 +37,8 @@ public class SetCameraOffset : MonoBehaviour
 		camZoom = GameObject.FindGameObjectWithTag ("MainCamera").GetComponent<CamZoom> ();
 
 		startRightBarrier = cameraFollowScript.rightBarrier;
-		// All three barrier values go into startRightBarrier; the up and down start values stay at
-		// their default.
-		startRightBarrier = cameraFollowScript.upBarrier;
-		startRightBarrier = cameraFollowScript.downBarrier;
+		startUpBarrier = cameraFollowScript.upBarrier;
+		startDownBarrier = cameraFollowScript.downBarrier;
 		startZoom = cameraFollowScript.gameObject.GetComponent<Camera> ().orthographicSize;
 	}
 
