@@ -26,11 +26,11 @@ public class ProgressManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
         yield return new WaitForSeconds(3f);
 		SoundManager.instance.playMuellFall ();
-		foreach (GameObject component in trashObjects) 
+		foreach (GameObject trash in trashObjects) 
         {
-			if (component.GetComponent<RandomStart> () != null) 
+			if (trash.GetComponent<RandomStart> () != null) 
 			{
-                component.GetComponent<RandomStart>().Enable();
+                trash.GetComponent<RandomStart>().Enable();
             }
             
         }
@@ -44,11 +44,11 @@ public class ProgressManager : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
         }
-        foreach (GameObject component in trashObjects)
+        foreach (GameObject trash in trashObjects)
         {
-			if(component != null)
+			if(trash != null)
 			{
-				Destroy(component.GetComponent<Rigidbody2D>());
+				Destroy(trash.GetComponent<Rigidbody2D>());
 			}
             
         }
