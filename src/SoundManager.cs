@@ -56,10 +56,10 @@ public class SoundManager : MonoBehaviour
     public SpriteRenderer quitScreen;
 
     /// <summary>
-    /// t is the seconds Escape has been held. Starting at 2 makes the quit overlay begin fully
+    /// The seconds Escape has been held. Starting at 2 makes the quit overlay begin fully
     /// opaque and then fade over 2 s.
     /// </summary>
-    float t = 2;
+    float escapeHeldTime = 2;
 
     void Awake()
     {
@@ -80,22 +80,24 @@ public class SoundManager : MonoBehaviour
         }
         else if (Input.GetKey(KeyCode.Escape))
         {
-            t += Time.deltaTime;
+            escapeHeldTime += Time.deltaTime;
         }
         else if (Input.GetKeyUp(KeyCode.Escape))
         {
-            if (t > 2)
+            if (escapeHeldTime > 2)
             {
                 Application.Quit();
             }
         }
         else
         {
-            // Without Escape, t falls at 1 per second, so from 2 the overlay fades out in 2 s.
-            t = Mathf.MoveTowards(t, 0, Time.deltaTime);
+            // Without Escape, escapeHeldTime falls at 1 per second, so from 2 the overlay fades
+            // out in 2 s.
+            escapeHeldTime = Mathf.MoveTowards(escapeHeldTime, 0, Time.deltaTime);
         }
-        // Alpha is t / 2. Holding to 2 s gives alpha 1, and values above 1 clamp as fully opaque.
-        quitScreen.color = new Color(quitScreen.color.r, quitScreen.color.g, quitScreen.color.b, t / 2f);
+        // Alpha is escapeHeldTime / 2. Holding to 2 s gives alpha 1, and values above 1 clamp as
+        // fully opaque.
+        quitScreen.color = new Color(quitScreen.color.r, quitScreen.color.g, quitScreen.color.b, escapeHeldTime / 2f);
     }
 
     public void playMuellFall()

@@ -15,15 +15,15 @@ public class TriggerBearAnimation : MonoBehaviour
     bool movingTowardsHand;
 
     /// <summary>
-    /// i makes the intro sound play only on the first time the object becomes visible.
+    /// visibleCount makes the intro sound play only on the first time the object becomes visible.
     /// </summary>
-    int i;
+    int visibleCount;
 
     public void OnBecameVisible()
     {
-        if (i == 0)
+        if (visibleCount == 0)
         {
-            i++;
+            visibleCount++;
             StartCoroutine(bearFirstSound());
         }
     }
